@@ -26,7 +26,6 @@ public class MoveDama : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        var vec = transform.localScale;
         TriggerOfAmbrella.enabled = false;
         body = GetComponent<Rigidbody2D>();
         RendThisPerson = GetComponent<Renderer>();
@@ -37,8 +36,6 @@ public class MoveDama : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var vec = transform.position;
-
         if (flag)
         {
             transform.Translate(speed, 0, 0);

@@ -26,7 +26,6 @@ public class MoveTus : MonoBehaviour
     void Start()
     {
         rend = GetComponent<Renderer>();
-        var vec = transform.localScale;
         // Climb rate is a fifth of horizontal speed. With speed 0.04 the flyer moves 0.008 up or
         // down per frame.
         CornerUp = speed / 5;
@@ -40,8 +39,6 @@ public class MoveTus : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var vec = transform.position;
-
         if (flag)
         {
             transform.Translate(speed, speedup, 0);
@@ -56,7 +53,7 @@ public class MoveTus : MonoBehaviour
 
     public void Bla2()
     {
-        Transform bla = Instantiate(Ball, GameObject.Find("BulletSpawnPoint").transform.position, Quaternion.identity);
+        Instantiate(Ball, GameObject.Find("BulletSpawnPoint").transform.position, Quaternion.identity);
         print("CYCLE TIMER");
     }
 

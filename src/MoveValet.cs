@@ -29,8 +29,6 @@ public class MoveValet : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var vec = transform.position;
-
         // A true flag means moving right. The scale is never flipped here, so the sprite keeps
         // facing one way.
         if (flag)
