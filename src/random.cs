@@ -4,7 +4,7 @@ public class random : MonoBehaviour
 {
    
     
-    private float den;
+    private float offset;
     // Use this for initialization
     void Start()
     {
@@ -17,10 +17,10 @@ public class random : MonoBehaviour
 
     public void OnMouseDown()
     {
-    den = Random.Range(-1f, 1f);
-        Debug.Log(den);
+    offset = Random.Range(-1f, 1f);
+        Debug.Log(offset);
         // The same offset is used on both axes, giving a diagonal jump of up to one unit.
-        transform.Translate(den, den, 0);
+        transform.Translate(offset, offset, 0);
     }
     
 }
