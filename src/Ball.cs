@@ -1,14 +1,14 @@
 using UnityEngine;
 
-/// <summary>
-/// Integer Random.Range excludes the upper bound, so this is 0 or 1: drift right or left.
-/// </summary>
 public class Ball : MonoBehaviour
 {
     Rigidbody2D body;
 
     private float BallSpeed;
 
+    /// <summary>
+    /// Integer Random.Range excludes the upper bound, so this is 0 or 1: drift right or left.
+    /// </summary>
     private int RandDirection;
 
     private float ForceOfThrow=0.01f;
